@@ -6,6 +6,8 @@ using RelativeLayout = Android.Widget.RelativeLayout;
 using ToolManagement;
 using Android.Content;
 
+[assembly: ExportRenderer(typeof(CameraPreview), typeof(ToolManagement.Droid.CameraPreviewRenderer))]
+
 namespace ToolManagement.Droid
 {
     /// <summary>

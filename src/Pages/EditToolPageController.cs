@@ -8,7 +8,6 @@ using ToolManagement.Controllers;
 using ToolManagement.DataAccess;
 using ToolManagement.Models;
 using ToolManagement.Common;
-using ToolManagement.Assets;
 
 namespace ToolManagement.Pages
 {
@@ -526,7 +525,7 @@ namespace ToolManagement.Pages
         public string Notes
         {
             get => notes;
-            private set
+            set
             {
                 if (string.Equals(notes, value, StringComparison.OrdinalIgnoreCase))
                     return;
@@ -844,10 +843,9 @@ namespace ToolManagement.Pages
             transaction.Company = CompanyName;
             transaction.Description = Description;
             transaction.Serial = SerialNumber;
-            // The cast truncates toward zero rather than rounding, so 123.456 is stored as 12345.
-            // A double such as 0.29 * 100 can land just below 29 and be saved as 28, so a
-            // round-trip through this screen can lose a hundredth.
-            transaction.Value = (long)(Value * 100);
+            // Rounded to the nearest hundredth, so 19.99, whose double times 100 lands just below
+            // 1999, is still stored as 1999.
+            transaction.Value = (long)Math.Round(Value * 100);
 
 
             transaction.MaintInterval = MaintInterval;

@@ -257,19 +257,11 @@ namespace ToolManagement.Pages
             }
         }
         /// <summary>
-        /// Builds a controller with fixed sample texts and colours for the three status buttons.
+        /// The three status buttons' texts and colours are filled each time the page appears.
         /// </summary>
         public static MainPageController Init()
         {
-            return new MainPageController
-            {
-                CheckedOutToolsButtonText = "Checked Out (99 late)",
-                CheckedOutToolsButtonColor = C.Colors.ErrorCollor,
-                MaintenanceToolsButtonText = "Maintenance (88 late)",
-                MaintenanceToolsButtonColor = C.Colors.ErrorCollor,
-                OutOfServiceToolsButtonText = "Out of Service (0 late)",
-                OutOfServiceToolsButtonColor = C.Colors.PrimaryCollor
-            };
+            return new MainPageController();
         }
         public MainPageController() : base()
         {
@@ -277,17 +269,24 @@ namespace ToolManagement.Pages
             MaintenanceToolListCommand = new Command(OnMaintenanceToolListCommand);
             OutOfServiceCommand = new Command(OnOutOfServiceCommand);
         }
+        /// <summary>
+        /// The tool groups behind the three status buttons.
+        /// </summary>
+        static readonly Predicate<Tool> CheckedOutTools = t => t.GetStatus() == ToolStatus.CheckedOutToAssociate;
+        static readonly Predicate<Tool> MaintenanceTools = t => t.GetStatus() == ToolStatus.CheckedOutForMaintenance || t.GetStatus() == ToolStatus.CheckOutForCalibration;
+        static readonly Predicate<Tool> OutOfServiceTools = t => !string.IsNullOrWhiteSpace(t.OutOfServiceReason);
+
         public async void OnCheckedOutToolListCommand()
         {
-
+            await App.Instance.MainNavigationPage.PushAsync(new ToolListPage(CheckedOutTools));
         }
         public async void OnMaintenanceToolListCommand()
         {
-
+            await App.Instance.MainNavigationPage.PushAsync(new ToolListPage(MaintenanceTools));
         }
         public async void OnOutOfServiceCommand()
         {
-
+            await App.Instance.MainNavigationPage.PushAsync(new ToolListPage(OutOfServiceTools));
         }
         #region Actions
         public async void OnAppearing()
@@ -315,6 +314,7 @@ namespace ToolManagement.Pages
             CanScanTool = await InitCamera();
             int toolTransactionCount = await DatabaseController.Instance.GetToolTransactionCount();
             HasTransactions = toolTransactionCount > 0;
+            await UpdateStatusButtons();
 
             AreButtonsEnabled = true;
         }
@@ -433,6 +433,19 @@ namespace ToolManagement.Pages
             {
                 await App.Instance.MainNavigationPage.PushAsync(new CheckOutPage(tool));
             }
+        }
+        async Task UpdateStatusButtons()
+        {
+            var tools = await ToolListPageController.LoadTools(t => true);
+            // A tool is late when its due date is before today.
+            Func<Predicate<Tool>, int> late = group => tools.FindAll(group).FindAll(t => t.DueDate.ToJulianDate() < DateTime.Today).Count;
+            int checkedOutLate = late(CheckedOutTools), maintenanceLate = late(MaintenanceTools), outOfServiceLate = late(OutOfServiceTools);
+            CheckedOutToolsButtonText = $"Checked Out ({checkedOutLate} late)";
+            CheckedOutToolsButtonColor = checkedOutLate > 0 ? C.Colors.ErrorCollor : C.Colors.PrimaryCollor;
+            MaintenanceToolsButtonText = $"Maintenance ({maintenanceLate} late)";
+            MaintenanceToolsButtonColor = maintenanceLate > 0 ? C.Colors.ErrorCollor : C.Colors.PrimaryCollor;
+            OutOfServiceToolsButtonText = $"Out of Service ({outOfServiceLate} late)";
+            OutOfServiceToolsButtonColor = outOfServiceLate > 0 ? C.Colors.ErrorCollor : C.Colors.PrimaryCollor;
         }
         void ConnectivityChanged(object sender, Xamarin.Essentials.ConnectivityChangedEventArgs e)
         {

@@ -110,8 +110,8 @@ namespace ToolManagement.Pages
                 {
                     DatabaseId = t.LocalId,
                     Type = t.GetStatus() == ToolStatus.CheckedIn
-                            ? ToolListItemType.CheckIn
-                            : ToolListItemType.CheckOut,
+                            ? ToolListItemType.CheckedIn
+                            : ToolListItemType.CheckedOut,
                     IsDeleteButtonVisible = t.ToolId != lastId,
                     ToolId = t.ToolId,
                     Description = t.Description,
@@ -134,7 +134,8 @@ namespace ToolManagement.Pages
                     return "Added";
                 case ToolAction.Update:
                     return "Modified";
-                case ToolAction.InOut:
+                case ToolAction.CheckIn:
+                case ToolAction.CheckOut:
                 default:
                     return transaction.PrintedStatus();
             }

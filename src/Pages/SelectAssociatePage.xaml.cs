@@ -103,4 +103,31 @@ namespace ToolManagement.Pages
       await App.Instance.MainNavigationPage.PopAsync();
     }
   }
+
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  public partial class SelectAssociatePage : BasePage
+  {
+    private readonly SelectAssociatePageController controller;
+
+    public SelectAssociatePage()
+    {
+      InitializeComponent();
+      controller = new SelectAssociatePageController();
+      BindingContext = controller;
+    }
+
+    /// <summary>
+    /// Opens the picker and gives the tapped associate, or null when the user goes back without one.
+    /// </summary>
+    public static System.Threading.Tasks.Task<Associate> Select()
+    {
+      var page = new SelectAssociatePage();
+      return page.controller.Open(page);
+    }
+
+    public void OnItemTapped(object sender, ItemTappedEventArgs e)
+    {
+      controller.Select((Associate)e.Item);
+    }
+  }
 }

@@ -102,4 +102,31 @@ namespace ToolManagement.Pages
       await App.Instance.MainNavigationPage.PopAsync();
     }
   }
+
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  public partial class SelectJobPage : BasePage
+  {
+    private readonly SelectJobPageController controller;
+
+    public SelectJobPage()
+    {
+      InitializeComponent();
+      controller = new SelectJobPageController();
+      BindingContext = controller;
+    }
+
+    /// <summary>
+    /// Opens the picker and gives the tapped job, or null when the user goes back without one.
+    /// </summary>
+    public static System.Threading.Tasks.Task<Job> Select()
+    {
+      var page = new SelectJobPage();
+      return page.controller.Open(page);
+    }
+
+    public void OnItemTapped(object sender, ItemTappedEventArgs e)
+    {
+      controller.Select((Job)e.Item);
+    }
+  }
 }

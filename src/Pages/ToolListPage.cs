@@ -2,6 +2,7 @@ using System;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading.Tasks;
 using ToolManagement.Common;
 using ToolManagement.Controllers;
 using Plugin.Hud;
@@ -113,15 +114,17 @@ namespace ToolManagement.Pages
         private Command<ToolListItem> _EditCommand;
 
         private List<Tool> allTools;
+        private Predicate<Tool> group;
         private bool isPerformingAction;
 
 
         /// <summary>
         /// The constructor is private; Init is the only way to create the controller.
         /// </summary>
-        public static ToolListPageController Init()
+        public static ToolListPageController Init(Predicate<Tool> group = null)
         {
             ToolListPageController vm = new ToolListPageController();
+            vm.group = group;
             return vm;
         }
 
@@ -200,12 +203,25 @@ namespace ToolManagement.Pages
             // leaves the HUD showing, because async void gives no caller to handle it.
             ShowHud();
 
-            allTools = await DatabaseController.Instance.GetTools();
+            allTools = await LoadTools(group);
 
-            // Tools with any non-blank OutOfServiceReason are dropped before transactions are
-            // applied, so a tool taken out of service never appears, even if it has later
-            // transactions.
-            allTools = allTools.FindAll(x => string.IsNullOrWhiteSpace(x.OutOfServiceReason));
+            UpdateList();
+
+            HideHud();
+        }
+
+        /// <summary>
+        /// Each tool as its newest transaction has it, and the tools added on the phone. With a
+        /// group, only the tools in it, out of service ones included.
+        /// </summary>
+        public static async Task<List<Tool>> LoadTools(Predicate<Tool> group)
+        {
+            var allTools = await DatabaseController.Instance.GetTools();
+
+            // Without a group, tools with any non-blank OutOfServiceReason are dropped before
+            // transactions are applied, so a tool taken out of service never appears, even if it
+            // has later transactions.
+            allTools = allTools.FindAll(x => group != null || string.IsNullOrWhiteSpace(x.OutOfServiceReason));
 
             // Apply updated transactions            
             for (int i = 0; i < allTools.Count; i++)
@@ -230,9 +246,7 @@ namespace ToolManagement.Pages
             // both kept.
             allTools.Sort((x, y) => string.Compare(x.ToolId, y.ToolId));
 
-            UpdateList();
-
-            HideHud();
+            return group == null ? allTools : allTools.FindAll(group);
         }
 
         private void WhenPropertyChanged(object sender, PropertyChangedEventArgs e)

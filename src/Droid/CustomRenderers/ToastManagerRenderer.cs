@@ -1,6 +1,8 @@
 using Android.Widget;
 using ToolManagement.Common;
 
+[assembly: Xamarin.Forms.Dependency(typeof(ToolManagement.Droid.CustomRenderers.ToastManagerRenderer))]
+
 namespace ToolManagement.Droid.CustomRenderers
 {
     public class ToastManagerRenderer: IShowToast
