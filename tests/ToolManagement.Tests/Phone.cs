@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Microsoft.AspNetCore.Builder;
+using ToolManagement.Controllers;
+using ToolManagement.Droid;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ToolManagement.Tests
+{
+    /// <summary>
+    /// Starts the app on the phone stand-in against a fresh company server, and does what a user
+    /// does: taps, types, answers dialogs, scans.
+    /// </summary>
+    public class Phone : IDisposable
+    {
+        static readonly Recorder output = new Recorder();
+        static readonly Feed scanner = new Feed();
+        static bool alertAnswer;
+
+        static Phone()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("phone").FullName);
+            Console.SetOut(output);
+            Console.SetIn(scanner);
+            MessagingCenter.Subscribe<Page, AlertArguments>(scanner, Page.AlertSignalName, (page, args) => args.SetResult(alertAnswer));
+        }
+
+        readonly WebApplication web;
+        public MellavioServer.CompanyServer Server;
+        public MainActivity Activity;
+
+        public Phone(string user = null)
+        {
+            web = MellavioServer.CompanyServer.Create("http://127.0.0.1:0", out Server);
+            web.StartAsync().Wait();
+            C.MellavioServerUrl = web.Urls.First() + "/?";
+            Xamarin.Essentials.Connectivity.SetNetworkAccess(Xamarin.Essentials.NetworkAccess.Internet);
+            AuthenticationController.Instance.Logout().Wait();
+            output.Clear();
+            Activity = Android.App.Activity.Launch<MainActivity>();
+            if (user != null)
+            {
+                WaitFor(() => Screen is Pages.LoginPage);
+                Type("User name", user);
+                Type("Password", user + "123");
+                Tap("Log in");
+                WaitFor(() => Screen is Pages.MainPage && Find<Button>("Tool list").IsEnabled);
+            }
+        }
+
+        public void Dispose()
+        {
+            web.StopAsync().Wait();
+        }
+
+        public Page Screen => Activity.PageOnScreen;
+
+        public static List<string> Output => output.Lines;
+
+        public static List<string> Toasts => output.Lines.Where(l => l.StartsWith("Toast: ")).Select(l => l.Substring(7)).ToList();
+
+        public static void WaitFor(Func<bool> condition, int seconds = 15)
+        {
+            var deadline = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < deadline, "timed out; output:\n" + string.Join("\n", output.Lines));
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>
+        /// The view on screen that holds the text or title given, or that follows a label of it.
+        /// </summary>
+        public T Find<T>(string text = null) where T : Element
+        {
+            var elements = new List<Element>();
+            void Walk(Element e) { elements.Add(e); foreach (var c in ((IElementController)e).LogicalChildren) Walk(c); }
+            Walk(Screen);
+            var at = elements.FindIndex(e => e is Label l && l.Text == text);
+            return elements.Skip(at + 1).OfType<T>().First(e => text == null || at >= 0 || (e as Button)?.Text == text || (e as Views.ValueSelectionView)?.Title == text);
+        }
+
+        public void Tap(string text) => Find<Button>(text).SendClicked();
+
+        public void Choose(string title) => Find<Views.ValueSelectionView>(title).TapCommand.Execute(null);
+
+        public void Type(string label, string text) => Find<Entry>(label).Text = text;
+
+        public void TapRow(int index) => Find<ListView>().NotifyRowTapped(index, null);
+
+        public static void AnswerAlerts(bool answer) => alertAnswer = answer;
+
+        public static void Scan(string code) => scanner.Lines.Add(code);
+
+        class Recorder : TextWriter
+        {
+            readonly StringBuilder line = new StringBuilder();
+            public readonly List<string> Lines = new List<string>();
+            public override Encoding Encoding => Encoding.UTF8;
+            public void Clear() { lock (Lines) Lines.Clear(); }
+            public override void Write(char value)
+            {
+                lock (Lines)
+                {
+                    if (value != '\n') { line.Append(value); return; }
+                    Lines.Add(line.ToString());
+                    line.Clear();
+                }
+            }
+        }
+
+        class Feed : TextReader
+        {
+            public readonly BlockingCollection<string> Lines = new BlockingCollection<string>();
+            public override string ReadLine() => Lines.Take();
+        }
+    }
+}
