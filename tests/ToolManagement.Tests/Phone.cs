@@ -48,6 +48,8 @@ namespace ToolManagement.Tests
             Xamarin.Essentials.Connectivity.SetNetworkAccess(Xamarin.Essentials.NetworkAccess.Internet);
             AuthenticationController.Instance.Logout().Wait();
             output.Clear();
+            // Each phone is a new process to the app, which sets its mapper up once.
+            AutoMapper.Mapper.Reset();
             Activity = Android.App.Activity.Launch<MainActivity>();
             if (user != null)
             {
@@ -55,7 +57,7 @@ namespace ToolManagement.Tests
                 Type("User name", user);
                 Type("Password", user + "123");
                 Tap("Log in");
-                WaitFor(() => Screen is Pages.MainPage && Find<Button>("Tool list").IsEnabled);
+                WaitFor(() => Screen is Pages.MainPage && Find<Button>("Synchronize").IsEnabled);
             }
         }
 
