@@ -83,15 +83,17 @@ namespace ToolManagement.Tests
         }
 
         /// <summary>
-        /// The view on screen that holds the text or title given, or that follows a label of it.
+        /// The view on screen that shows the text or title given, else the first one after a
+        /// label of it.
         /// </summary>
         public T Find<T>(string text = null) where T : Element
         {
             var elements = new List<Element>();
             void Walk(Element e) { elements.Add(e); foreach (var c in ((IElementController)e).LogicalChildren) Walk(c); }
             Walk(Screen);
-            var at = elements.FindIndex(e => e is Label l && l.Text == text);
-            return elements.Skip(at + 1).OfType<T>().First(e => text == null || at >= 0 || (e as Button)?.Text == text || (e as Views.ValueSelectionView)?.Title == text);
+            string Text(Element e) => (e as Button)?.Text ?? (e as Label)?.Text ?? (e as Views.ValueSelectionView)?.Title;
+            var at = elements.FindIndex(e => e is Label && Text(e) == text);
+            return elements.OfType<T>().FirstOrDefault(e => Text(e) == text) ?? elements.Skip(at + 1).OfType<T>().First();
         }
 
         public void Tap(string text) => Find<Button>(text).SendClicked();
@@ -112,6 +114,7 @@ namespace ToolManagement.Tests
             public readonly List<string> Lines = new List<string>();
             public override Encoding Encoding => Encoding.UTF8;
             public void Clear() { lock (Lines) Lines.Clear(); }
+            public override void WriteLine(string value) { lock (Lines) Lines.Add(value); }
             public override void Write(char value)
             {
                 lock (Lines)
