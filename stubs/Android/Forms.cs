@@ -31,6 +31,8 @@ namespace Xamarin.Forms
         public static void Init(Context context, Android.OS.Bundle bundle)
         {
             Context = context;
+            // Loaded before the registrations are read, so its resource loader is registered too.
+            Registrar.ExtraAssemblies = new[] { typeof(Xaml.Extensions).Assembly };
             Device.PlatformServices = new PlatformServices();
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
@@ -195,10 +197,10 @@ namespace Xamarin.Forms.Platform.Android
                         renderer.Dispose();
                     renderers.Clear();
                 }
-                pageOnScreen = page;
                 page.IsPlatformEnabled = true;
-                Console.WriteLine("Page: " + page.GetType().Name);
                 CreateRenderers(page);
+                pageOnScreen = page;
+                Console.WriteLine("Page: " + page.GetType().Name);
                 page.SendAppearing();
             }
         }
