@@ -83,24 +83,31 @@ namespace ToolManagement.Tests
         }
 
         /// <summary>
-        /// The view on screen that shows the text or title given, else the first one after a
-        /// label of it.
+        /// The view on screen that shows the text or title given, or the first one when no text is
+        /// given.
         /// </summary>
-        public T Find<T>(string text = null) where T : Element
+        public T Find<T>(string text = null) where T : Element => Elements().OfType<T>().First(e => text == null || Text(e) == text);
+
+        /// <summary>
+        /// The first view of the type after the label given.
+        /// </summary>
+        public T Field<T>(string label) where T : Element => Elements().SkipWhile(e => !(e is Label) || Text(e) != label).OfType<T>().First(e => Text(e) != label);
+
+        static string Text(Element e) => (e as Button)?.Text ?? (e as Label)?.Text ?? (e as Views.ValueSelectionView)?.Title;
+
+        List<Element> Elements()
         {
             var elements = new List<Element>();
             void Walk(Element e) { elements.Add(e); foreach (var c in ((IElementController)e).LogicalChildren) Walk(c); }
             Walk(Screen);
-            string Text(Element e) => (e as Button)?.Text ?? (e as Label)?.Text ?? (e as Views.ValueSelectionView)?.Title;
-            var at = elements.FindIndex(e => e is Label && Text(e) == text);
-            return elements.OfType<T>().FirstOrDefault(e => Text(e) == text) ?? elements.Skip(at + 1).OfType<T>().First();
+            return elements;
         }
 
         public void Tap(string text) => Find<Button>(text).SendClicked();
 
         public void Choose(string title) => Find<Views.ValueSelectionView>(title).TapCommand.Execute(null);
 
-        public void Type(string label, string text) => Find<Entry>(label).Text = text;
+        public void Type(string label, string text) => Field<Entry>(label).Text = text;
 
         public void TapRow(int index) => Find<ListView>().NotifyRowTapped(index, null);
 
