@@ -52,13 +52,16 @@ namespace ToolManagement.Tests
             AutoMapper.Mapper.Reset();
             Activity = Android.App.Activity.Launch<MainActivity>();
             if (user != null)
-            {
-                WaitFor(() => Screen is Pages.LoginPage);
-                Type("User name", user);
-                Type("Password", user + "123");
-                Tap("Log in");
-                WaitFor(() => Screen is Pages.MainPage && Find<Button>("Synchronize").IsEnabled);
-            }
+                SignIn(user);
+        }
+
+        public void SignIn(string user)
+        {
+            WaitFor(() => Screen is Pages.LoginPage);
+            Type("User name", user);
+            Type("Password", user + "123");
+            Tap("Log in");
+            WaitFor(() => Screen is Pages.MainPage && Find<Button>("Synchronize").IsEnabled);
         }
 
         public void Dispose()
@@ -110,6 +113,16 @@ namespace ToolManagement.Tests
         public void Type(string label, string text) => Field<Entry>(label).Text = text;
 
         public void TapRow(int index) => Find<ListView>().NotifyRowTapped(index, null);
+
+        /// <summary>
+        /// A transaction made on the phone, as the edit page saves it.
+        /// </summary>
+        public static void AddTransaction(string toolId, string description, int minutesAgo = 0)
+        {
+            var transaction = new Models.ToolTransaction { ToolId = toolId, Description = description, Action = Models.ToolAction.Update, PerformedOn = DateTime.Now.AddMinutes(-minutesAgo) };
+            transaction.SetStatus(Models.ToolStatus.CheckedIn);
+            DatabaseController.Instance.AddToolTransaction(transaction).Wait();
+        }
 
         public static void AnswerAlerts(bool answer) => alertAnswer = answer;
 

@@ -10,13 +10,6 @@ namespace ToolManagement.Tests
 {
     public class SyncTests
     {
-        static void AddTransaction(string toolId, string description)
-        {
-            var transaction = new ToolTransaction { ToolId = toolId, Description = description, Action = ToolAction.Update, PerformedOn = DateTime.Now };
-            transaction.SetStatus(ToolStatus.CheckedIn);
-            DatabaseController.Instance.AddToolTransaction(transaction).Wait();
-        }
-
         static void Synchronize(Phone phone)
         {
             Phone.AnswerAlerts(true);
@@ -39,7 +32,7 @@ namespace ToolManagement.Tests
         {
             using (var phone = new Phone("field"))
             {
-                AddTransaction("100002", "Circular saw, new blade");
+                Phone.AddTransaction("100002", "Circular saw, new blade");
                 Synchronize(phone);
                 Assert.Equal("Circular saw, new blade", (string)phone.Server.Records("Tools").Single(t => (string)t["ToolId"] == "100002")["Description"]);
                 Assert.Equal(0, DatabaseController.Instance.GetToolTransactionCount().Result);
@@ -52,8 +45,8 @@ namespace ToolManagement.Tests
         {
             using (var phone = new Phone("field"))
             {
-                AddTransaction("100002", "Circular saw");
-                AddTransaction("999999", "Unknown");
+                Phone.AddTransaction("100002", "Circular saw");
+                Phone.AddTransaction("999999", "Unknown");
                 Synchronize(phone);
                 Assert.Contains("Tool 999999: Tool 999999 does not exist", Phone.Toasts[0]);
                 Assert.Equal("999999", DatabaseController.Instance.GetToolTransactions().Result.Single().ToolId);
