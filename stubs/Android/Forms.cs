@@ -36,6 +36,8 @@ namespace Xamarin.Forms
             Device.PlatformServices = new PlatformServices();
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+            // The phone shows each dialog; the user's tap answers it through the same message.
+            MessagingCenter.Subscribe<Page, AlertArguments>(context, Page.AlertSignalName, (page, args) => Console.WriteLine($"Alert: {args.Title} {args.Message} [{args.Accept}/{args.Cancel}]"));
         }
 
         class SystemResourcesProvider : ISystemResourcesProvider
