@@ -66,6 +66,9 @@ namespace ToolManagement.Tests
 
         public void Dispose()
         {
+            // Lets the app's delayed work (the scan page is removed 100 ms after a scan) end
+            // before the next phone starts.
+            Thread.Sleep(500);
             web.StopAsync().Wait();
         }
 
