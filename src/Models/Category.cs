@@ -48,6 +48,12 @@ namespace ToolManagement.Models
 
 		public int UsageCount { get; set; }
 
+		/// <summary>
+		/// The names from the top category down, as pickers show it.
+		/// </summary>
+		[JsonIgnore, Ignore]
+		public string Path => this.GetPath();
+
 		public override string ToString()
 		{
 			return Name;

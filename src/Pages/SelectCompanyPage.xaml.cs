@@ -1,7 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.ComponentModel;
-
 using ToolManagement.Common;
 using ToolManagement.Controllers;
 using ToolManagement.Models;
@@ -12,74 +8,15 @@ using Xamarin.Forms.Xaml;
 
 namespace ToolManagement.Pages
 {
-  /// <summary>
-  /// Backs the company picker screen, as SelectJobPageController does for jobs.
-  /// </summary>
-  public class SelectCompanyPageController : BaseTaskPageController<Company>
-  {
-    #region Properties
-    private List<Company> rawList;
-
-    private List<Company> list;
-    public List<Company> List { get { return list; } set { list = value; OnPropertyChanged(nameof(List)); } }
-
-    private bool isListVisible;
-    public bool IsListVisible { get { return isListVisible; } set { isListVisible = value; OnPropertyChanged(nameof(IsListVisible)); } }
-
-    private string filter;
-    public string Filter { get { return filter; } set { filter = value; OnPropertyChanged(nameof(Filter)); } }
-    #endregion
-
-    private readonly System.Timers.Timer timer;
-
-    public SelectCompanyPageController()
-    {
-      Load();
-
-      PropertyChanged += WhenPropertyChanged;
-
-      timer = new System.Timers.Timer(300);
-      timer.Elapsed += (sender, e) => UpdateList();
-      timer.Stop();
-    }
-
-    private async void Load()
-    {
-      rawList = await DatabaseController.Instance.GetCompanies();
-
-      IsListVisible = true;
-
-      UpdateList();
-    }
-
-    private void WhenPropertyChanged(object sender, PropertyChangedEventArgs e)
-    {
-      if (e.PropertyName == nameof(Filter))
-        timer.Reset();
-    }
-
-    private void UpdateList()
-    {
-      List = rawList.FindAll(x => x.Contains(Filter));
-    }
-
-    public async void Select(Company company)
-    {
-      SetValue(company);
-
-      await App.Instance.MainNavigationPage.PopAsync();
-    }
-  }
-
   [XamlCompilation(XamlCompilationOptions.Compile)]
   public partial class SelectCompanyPage : BasePage
   {
-    private readonly SelectCompanyPageController controller;
+    private readonly SelectListPageController<Company> controller;
 
     public SelectCompanyPage()
     {
       InitializeComponent();
-      controller = new SelectCompanyPageController();
+      controller = new SelectListPageController<Company>(DatabaseController.Instance.GetCompanies(), (company, filter) => company.Contains(filter));
       BindingContext = controller;
     }
 
