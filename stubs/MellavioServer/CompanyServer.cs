@@ -222,11 +222,17 @@ namespace MellavioServer
                     continue;
                 }
 
-                var fields = transaction.Where(f => !TransactionFields.Contains(f.Key)).ToDictionary(f => f.Key, f => f.Value?.DeepClone());
-                if (tool != null)
+                if (action == 5)
+                {
                     Records("Tools").Remove(tool);
-                if (action != 5)
-                    Records("Tools").Add(new JsonObject(fields));
+                }
+                else
+                {
+                    if (tool == null)
+                        Records("Tools").Add(tool = new JsonObject());
+                    foreach (var field in transaction.Where(f => !TransactionFields.Contains(f.Key)))
+                        tool[field.Key] = field.Value?.DeepClone();
+                }
                 lastUpdated["Tool"] = DateTime.Now;
             }
 
