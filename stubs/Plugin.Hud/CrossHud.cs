@@ -1,4 +1,4 @@
-// Stand-in for the HUD plugin: the busy overlay is a flag that the phone prints when it changes.
+// Stand-in for the HUD plugin: the phone prints when the busy overlay shows and hides.
 using System;
 
 namespace Plugin.Hud
@@ -7,17 +7,13 @@ namespace Plugin.Hud
     {
         public static CrossHud Current { get; } = new CrossHud();
 
-        public bool IsVisible { get; private set; }
-
         public void Show()
         {
-            IsVisible = true;
             Console.WriteLine("Hud: shown");
         }
 
         public void Dismiss()
         {
-            IsVisible = false;
             Console.WriteLine("Hud: hidden");
         }
     }
