@@ -132,10 +132,11 @@ namespace ToolManagement
     public static class TimerExtensions
     {
         /// <summary>
-        /// Restarts the countdown, so Elapsed comes a full interval from now.
+        /// Restarts the countdown, so Elapsed comes once, a full interval from now.
         /// </summary>
         public static void Reset(this System.Timers.Timer timer)
         {
+            timer.AutoReset = false;
             timer.Stop();
             timer.Start();
         }

@@ -125,6 +125,9 @@ namespace ToolManagement.Tests
                 phone.Find<Entry>().Text = "bridge";
                 var controller = (SelectJobPageController)phone.Screen.BindingContext;
                 Phone.WaitFor(() => controller.List.Count == 1);
+                var shown = controller.List;
+                System.Threading.Thread.Sleep(1000);
+                Assert.Same(shown, controller.List);
                 phone.TapRow(0);
                 Phone.WaitFor(() => phone.Screen is CheckOutPage);
                 Assert.Equal("River Bridge", ((CheckOutPageController)phone.Screen.BindingContext).JobName);
