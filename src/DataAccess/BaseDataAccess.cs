@@ -140,15 +140,14 @@ namespace ToolManagement.DataAccess
 
 			url.AppendFormat("appname=IFSToolManagement&prgname=HTTP&arguments=-ATMS%23{0}&AddressNumber={1}&ShipTo={2}",
 											  action, claims.AddressNumber, claims.ShipTo);
-			// Parameters with null values are dropped rather than sent empty. Keys and values are
-			// inserted without URL encoding, so values holding '&', '=' or spaces would alter the
-			// query.
+			// Parameters with null values are dropped rather than sent empty. Values are URL encoded,
+			// so one holding '&', '=' or spaces stays a single value.
 			if (parameters != null)
 			{
 				foreach (var parameter in parameters)
 				{
 					if (parameter.Value != null)
-						url.AppendFormat("&{0}={1}", parameter.Key, parameter.Value);
+						url.AppendFormat("&{0}={1}", parameter.Key, Uri.EscapeDataString(parameter.Value.ToString()));
 				}
 			}
 

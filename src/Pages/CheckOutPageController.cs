@@ -224,6 +224,7 @@ namespace ToolManagement.Pages
                         var r = job.RentalPercent / 100.0;
                         var v = transaction.Value;
 
+                        transaction.RentFlatFee = 0L;
                         transaction.RentMonthly = (int)(v * r);
                         transaction.RentWeekly = (int)(v * r * 2.0 / 30.0 * 7.0);
                         transaction.RentDaily = (int)(v * r * 2.0 / 30.0);
@@ -327,10 +328,11 @@ namespace ToolManagement.Pages
             // and equal counts.
             var v1 = tVal >= kicker;
 
+            // Rental is switched on when it becomes possible and off when it is not; otherwise the
+            // user's choice stands. This set raises ChargeRental's change, which calls UpdateRates
+            // again. The equality guard in the setter stops the repeat once the value settles.
+            if (IsChargeRentalEnabled != v1) ChargeRental = v1;
             IsChargeRentalEnabled = v1;
-            // This set raises ChargeRental's change, which calls UpdateRates again. The equality
-            // guard in the setter stops the repeat once the value settles.
-            ChargeRental = v1;
 
             if (!ChargeRental)
             {

@@ -116,10 +116,10 @@ namespace ToolManagement.Pages
             get => toolId;
             set
             {
-                // Case-insensitive comparison means a change that differs only in letter case is
-                // ignored and raises no notification; the same applies to the other string
-                // properties.
-                if (string.Equals(toolId, value, StringComparison.OrdinalIgnoreCase))
+                // The fields the user types (tool id, description, serial number, notes) keep a
+                // change in letter case alone; the other string properties ignore it and raise no
+                // notification.
+                if (string.Equals(toolId, value))
                     return;
                 this.toolId = value;
                 OnPropertyChanged(nameof(ToolId));
@@ -215,7 +215,7 @@ namespace ToolManagement.Pages
             get => description;
             set
             {
-                if (string.Equals(description, value, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(description, value))
                     return;
                 this.description = value;
                 OnPropertyChanged(nameof(Description));
@@ -227,7 +227,7 @@ namespace ToolManagement.Pages
             get => serialNumber;
             set
             {
-                if (string.Equals(serialNumber, value, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(serialNumber, value))
                     return;
                 this.serialNumber = value;
                 OnPropertyChanged(nameof(SerialNumber));
@@ -527,7 +527,7 @@ namespace ToolManagement.Pages
             get => notes;
             set
             {
-                if (string.Equals(notes, value, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(notes, value))
                     return;
                 this.notes = value;
                 OnPropertyChanged(nameof(Notes));

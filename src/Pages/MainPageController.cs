@@ -300,7 +300,16 @@ namespace ToolManagement.Pages
             if (await SyncController.Instance.ShouldInit())
             {
                 ShowHud();
-                await SyncController.Instance.Init();
+                // A failed download is reported as a toast, and startup goes on with what the
+                // phone already holds.
+                try
+                {
+                    await SyncController.Instance.Init();
+                }
+                catch (Exception ex)
+                {
+                    Toast(ex.Message);
+                }
                 HideHud();
             }
             // Subscribes on every appearance; OnDisappearing removes the handler, so the two must

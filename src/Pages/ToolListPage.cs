@@ -143,21 +143,24 @@ namespace ToolManagement.Pages
 
         private async void OnCheckCommand(ToolListItem item)
         {
-            // Guards against double taps pushing two pages. The flag clears only after PushAsync
-            // returns; if the lookup or push throws, it stays set and both commands stop
-            // responding.
+            // Guards against double taps pushing two pages. The flag clears once PushAsync
+            // returns, or when the lookup or push throws.
             if (isPerformingAction)
                 return;
 
             isPerformingAction = true;
+            try
+            {
+                var tool = await DatabaseController.Instance.GetNewestTransactionOrTool(item.ToolId);
 
-            var tool = await DatabaseController.Instance.GetNewestTransactionOrTool(item.ToolId);
-
-            // Go to CheckInPage or CheckOutPage
-            var page = tool.GetStatus() != ToolStatus.CheckedIn ? new CheckInPage(tool) : (ContentPage)new CheckOutPage(tool);
-            await App.Instance.MainNavigationPage.PushAsync(page);
-
-            isPerformingAction = false;
+                // Go to CheckInPage or CheckOutPage
+                var page = tool.GetStatus() != ToolStatus.CheckedIn ? new CheckInPage(tool) : (ContentPage)new CheckOutPage(tool);
+                await App.Instance.MainNavigationPage.PushAsync(page);
+            }
+            finally
+            {
+                isPerformingAction = false;
+            }
         }
 
         private async void OnEditCommand(ToolListItem item)
@@ -166,14 +169,18 @@ namespace ToolManagement.Pages
                 return;
 
             isPerformingAction = true;
+            try
+            {
+                var tool = await DatabaseController.Instance.GetNewestTransactionOrTool(item.ToolId);
 
-            var tool = await DatabaseController.Instance.GetNewestTransactionOrTool(item.ToolId);
-
-            // Go to EditPage
-            var page = new EditToolPage(tool);
-            await App.Instance.MainNavigationPage.PushAsync(page);
-
-            isPerformingAction = false;
+                // Go to EditPage
+                var page = new EditToolPage(tool);
+                await App.Instance.MainNavigationPage.PushAsync(page);
+            }
+            finally
+            {
+                isPerformingAction = false;
+            }
         }
 
         public void Search()
@@ -199,15 +206,18 @@ namespace ToolManagement.Pages
         public async void OnAppearing()
         {
 
-            // Every path after ShowHud must reach HideHud. An exception from the database calls
-            // leaves the HUD showing, because async void gives no caller to handle it.
+            // Every path after ShowHud reaches HideHud, an exception from the database calls too.
             ShowHud();
+            try
+            {
+                allTools = await LoadTools(group);
 
-            allTools = await LoadTools(group);
-
-            UpdateList();
-
-            HideHud();
+                UpdateList();
+            }
+            finally
+            {
+                HideHud();
+            }
         }
 
         /// <summary>

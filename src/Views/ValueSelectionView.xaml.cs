@@ -18,7 +18,7 @@ namespace ToolManagement.Views
         /// assigned or bound.
         /// </summary>
         public static readonly BindableProperty TapCommandProperty = BindableProperty.Create(nameof(TapCommand), typeof(Command), typeof(ValueSelectionView));
-        public static readonly BindableProperty IsMandatoryProperty = BindableProperty.Create(nameof(IsMandatory), typeof(bool), typeof(DefaultHeaderView), false);
+        public static readonly BindableProperty IsMandatoryProperty = BindableProperty.Create(nameof(IsMandatory), typeof(bool), typeof(ValueSelectionView), false);
 
         public string Title
         {

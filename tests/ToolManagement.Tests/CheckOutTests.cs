@@ -56,12 +56,20 @@ namespace ToolManagement.Tests
         }
 
         [Theory]
-        [InlineData(false, 15000, 7000, 1000, 0)]
-        [InlineData(true, 0, 0, 0, 2500)]
-        public void RentalRatesComeFromTheJobUnlessAFlatFeeOverridesThem(bool flatFee, long monthly, long weekly, long daily, long fee)
+        [InlineData(false, 0, 15000, 7000, 1000, 0)]
+        [InlineData(false, 3000, 15000, 7000, 1000, 0)]
+        [InlineData(true, 0, 0, 0, 0, 2500)]
+        public void RentalRatesComeFromTheJobUnlessAFlatFeeOverridesThem(bool flatFee, long previousFee, long monthly, long weekly, long daily, long fee)
         {
             using (var phone = new Phone("field"))
             {
+                if (previousFee > 0)
+                {
+                    var previous = AutoMapper.Mapper.Map<ToolTransaction>(DatabaseController.Instance.GetNewestTransactionOrTool("100001").Result);
+                    previous.PerformedOn = System.DateTime.Now.AddMinutes(-1);
+                    previous.RentFlatFee = previousFee;
+                    DatabaseController.Instance.AddToolTransaction(previous).Wait();
+                }
                 OpenCheckPage(phone, "100001");
                 Pick(phone, "Job", 0);
                 Pick(phone, "Associate", 0);
@@ -77,9 +85,29 @@ namespace ToolManagement.Tests
                 phone.Tap("Check out");
                 Phone.WaitFor(() => phone.Screen is ToolListPage);
 
-                var transaction = Stored();
+                var transaction = DatabaseController.Instance.GetToolTransactions().Result.OrderBy(t => t.PerformedOn).Last();
                 Assert.True(transaction.RentFlag);
                 Assert.Equal((monthly, weekly, daily, fee), (transaction.RentMonthly, transaction.RentWeekly, transaction.RentDaily, transaction.RentFlatFee));
+            }
+        }
+
+        [Fact]
+        public void RentalCanBeDeclinedForAToolThatReachesTheKicker()
+        {
+            using (var phone = new Phone("field"))
+            {
+                OpenCheckPage(phone, "100001");
+                Pick(phone, "Job", 0);
+                Pick(phone, "Associate", 0);
+                var controller = (CheckOutPageController)phone.Screen.BindingContext;
+                Phone.WaitFor(() => controller.ChargeRental && controller.MonthlyRate == 150);
+                phone.Field<Switch>("Charge Rental").IsToggled = false;
+                Phone.WaitFor(() => controller.MonthlyRate == 0);
+                System.Threading.Thread.Sleep(500);
+                phone.Tap("Check out");
+                Phone.WaitFor(() => phone.Screen is ToolListPage);
+
+                Assert.False(Stored().RentFlag);
             }
         }
 

@@ -25,6 +25,9 @@ namespace ToolManagement.Tests
                 Assert.Equal("Torque wrench", ToolsDataAccess.Get("100005", claims).Result.Description);
                 Assert.Equal("100006", ToolsDataAccess.GetNextToolId(claims).Result);
                 Assert.Equal("Tool 100001 already exists", Error(ToolsDataAccess.Add(new Tool { ToolId = "100001" }, claims)).Message);
+                ToolsDataAccess.Add(new Tool { ToolId = "A&B 7", Description = "Pipe bender" }, claims).Wait();
+                Assert.Equal("Pipe bender", ToolsDataAccess.Get("A&B 7", claims).Result.Description);
+                Assert.True(ToolsDataAccess.Delete("A&B 7", claims).Result.Success);
 
                 Assert.True(ToolsDataAccess.Delete("100005", claims).Result.Success);
                 Assert.Null(ToolsDataAccess.Get("100005", claims).Result);

@@ -28,6 +28,18 @@ namespace ToolManagement.Tests
         }
 
         [Fact]
+        public void AFailedFirstDownloadIsToastedAndTheMenuStillOpens()
+        {
+            using (var phone = new Phone())
+            {
+                phone.Server.Records("Jobs")[0]["InternalId"] = "unknown";
+                phone.SignIn("field");
+                Assert.Single(Phone.Toasts);
+                Assert.Equal("Hud: hidden", Phone.Output.Last(l => l.StartsWith("Hud: ")));
+            }
+        }
+
+        [Fact]
         public void SynchronizeSendsTheTransactionsOnThePhone()
         {
             using (var phone = new Phone("field"))
