@@ -119,10 +119,9 @@ namespace ToolManagement.Controllers
         }
         public async Task<ToolTransaction> GetNewestTransaction(string toolId)
         {
-            // The interpolated names are fixed literals, and only toolId is bound as a parameter.
-            // With DESC and LIMIT 1 this keeps the row with the largest PerformedOn. When times
+            // Only toolId is bound as a parameter. With DESC and LIMIT 1 this keeps the row with the largest PerformedOn. When times
             // tie, which row comes back is not defined.
-            string query = $"SELECT * FROM {"ToolTransaction"} WHERE {"ToolId"} = ? ORDER BY {"PerformedOn"} DESC LIMIT 1";
+            string query = $"SELECT * FROM {nameof(ToolTransaction)} WHERE {nameof(ToolTransaction.ToolId)} = ? ORDER BY {nameof(ToolTransaction.PerformedOn)} DESC LIMIT 1";
             var result = await database.QueryAsync<ToolTransaction>(query, toolId);
             if (result.Count > 0)
             {
@@ -137,7 +136,7 @@ namespace ToolManagement.Controllers
         /// </summary>
         public async Task<List<ToolTransaction>> GetNewlyCreatedTransactions()
         {
-            string query = $"SELECT * FROM {"ToolTransaction"} WHERE {"Action"} = ?";
+            string query = $"SELECT * FROM {nameof(ToolTransaction)} WHERE {nameof(ToolTransaction.Action)} = ?";
             var result = await database.QueryAsync<ToolTransaction>(query, ToolAction.Add);
             return result;
         }
@@ -205,13 +204,10 @@ namespace ToolManagement.Controllers
             var query = await database.Table<Associate>().Where(x => x.InternalId == internalId).FirstOrDefaultAsync();
             return query;
         }
-        /// <summary>
-        /// The parameter is named jobs, but it holds associates.
-        /// </summary>
-        public async Task ReplaceAssociates(List<Associate> jobs)
+        public async Task ReplaceAssociates(List<Associate> associates)
         {
             await database.ExecuteAsync("DELETE FROM Associate");
-            await database.InsertAllAsync(jobs, true);
+            await database.InsertAllAsync(associates, true);
         }
 
         /*
