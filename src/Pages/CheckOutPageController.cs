@@ -253,8 +253,6 @@ namespace ToolManagement.Pages
                 await App.Instance.MainNavigationPage.PopAsync();
                 Toast(ex.Message);
             }
-
-            return;
         }
 
         private async void OnJobSelectedCommand(object data)
@@ -288,12 +286,8 @@ namespace ToolManagement.Pages
 
         private void EvaluateData()
         {
-            var v1 = AssociateId.HasValue;
-            var v2 = JobInternalId.HasValue;
-
             // Check-out is allowed only once both an associate and a job have been picked.
-            var vv = v1 && v2;
-            IsCheckOutButtonEnabled = vv;
+            IsCheckOutButtonEnabled = AssociateId.HasValue && JobInternalId.HasValue;
         }
 
         private async void UpdateRates()
@@ -326,13 +320,13 @@ namespace ToolManagement.Pages
 
             // Rental can only be charged when the tool's value reaches the job's rental kicker,
             // and equal counts.
-            var v1 = tVal >= kicker;
+            var reachesKicker = tVal >= kicker;
 
             // Rental is switched on when it becomes possible and off when it is not; otherwise the
             // user's choice stands. This set raises ChargeRental's change, which calls UpdateRates
             // again. The equality guard in the setter stops the repeat once the value settles.
-            if (IsChargeRentalEnabled != v1) ChargeRental = v1;
-            IsChargeRentalEnabled = v1;
+            if (IsChargeRentalEnabled != reachesKicker) ChargeRental = reachesKicker;
+            IsChargeRentalEnabled = reachesKicker;
 
             if (!ChargeRental)
             {

@@ -417,7 +417,7 @@ namespace ToolManagement.Pages
         }
         public async Task OnDebug()
         {
-            Category x = await SelectCategoryPage.Select();
+            await SelectCategoryPage.Select();
         }
         #endregion
         #region Helpers

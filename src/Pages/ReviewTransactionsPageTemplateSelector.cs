@@ -16,8 +16,8 @@ namespace ToolManagement.Pages
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            ToolListItem T = item as ToolListItem;
-            switch (T.Type)
+            ToolListItem vm = item as ToolListItem;
+            switch (vm.Type)
             {
                 case ToolListItemType.CheckedOut:
                     {

@@ -75,7 +75,7 @@ namespace ToolManagement.Pages
       {
         // Reacts to Filter only. The List and IsListVisible setters raise this same event and fall
         // through.
-        case ("Filter"):
+        case nameof(Filter):
           timer.Reset();
           break;
       }

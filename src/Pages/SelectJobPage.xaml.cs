@@ -75,7 +75,7 @@ namespace ToolManagement.Pages
       {
         // Only Filter changes go through the timer. Changes to List and IsListVisible also raise
         // this event and are ignored here.
-        case ("Filter"):
+        case nameof(Filter):
           timer.Reset();
           break;
       }

@@ -63,16 +63,14 @@ namespace ToolManagement.Pages
         }
         public bool IsAddToolVisible
         {
-            // Backed by a field named for a different feature; it controls whether adding tools
-            // and editing are shown.
-            get => _IsCreateTransactionForExistingToolVisible;
+            get => _IsAddToolVisible;
             set
             {
-                if (_IsCreateTransactionForExistingToolVisible == value)
+                if (_IsAddToolVisible == value)
                 {
                     return;
                 }
-                _IsCreateTransactionForExistingToolVisible = value;
+                _IsAddToolVisible = value;
                 RaisePropertyChanged(nameof(IsAddToolVisible));
             }
         }
@@ -109,7 +107,7 @@ namespace ToolManagement.Pages
         /// Admin visibility is fixed when the controller is created, so a change in claims needs a
         /// new controller.
         /// </summary>
-        private bool _IsCreateTransactionForExistingToolVisible = true;
+        private bool _IsAddToolVisible = true;
         private Command<ToolListItem> _CheckCommand = null;
         private Command<ToolListItem> _EditCommand;
 
