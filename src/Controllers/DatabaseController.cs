@@ -119,8 +119,8 @@ namespace ToolManagement.Controllers
         }
         public async Task<ToolTransaction> GetNewestTransaction(string toolId)
         {
-            // Only toolId is bound as a parameter. With DESC and LIMIT 1 this keeps the row with the largest PerformedOn. When times
-            // tie, which row comes back is not defined.
+            // Only toolId is bound as a parameter. With DESC and LIMIT 1 this keeps the row with the
+            // largest PerformedOn. When times tie, which row comes back is not defined.
             string query = $"SELECT * FROM {nameof(ToolTransaction)} WHERE {nameof(ToolTransaction.ToolId)} = ? ORDER BY {nameof(ToolTransaction.PerformedOn)} DESC LIMIT 1";
             var result = await database.QueryAsync<ToolTransaction>(query, toolId);
             if (result.Count > 0)
