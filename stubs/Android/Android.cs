@@ -1,7 +1,11 @@
-// Stand-in for Mono.Android: only the Android types and members that src/Droid calls. Views hold
-// their sizes and children in memory; a toast prints its text on standard output.
+// Stand-in for Mono.Android: only the Android types and members that src/Droid calls, and the
+// phone's main thread, on which the activity starts. Views hold their sizes and children in memory;
+// a toast prints its text on standard output.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 
 namespace Android.Content
 {
@@ -14,6 +18,65 @@ namespace Android.OS
 {
     public class Bundle
     {
+    }
+
+    /// <summary>
+    /// The phone's main thread: one thread that runs posted work one item at a time, in order. It is
+    /// that thread's SynchronizationContext too, so an await begun on it resumes on it.
+    /// </summary>
+    public sealed class Looper : SynchronizationContext
+    {
+        public static readonly Looper MainLooper = new Looper();
+
+        readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        readonly Thread thread;
+
+        Looper()
+        {
+            thread = new Thread(Loop) { IsBackground = true, Name = "main" };
+            thread.Start();
+        }
+
+        public bool IsCurrentThread => Thread.CurrentThread == thread;
+
+        public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+
+        /// <summary>
+        /// Runs the work on the main thread and waits until it has been done; its exception is thrown
+        /// to the caller.
+        /// </summary>
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (IsCurrentThread)
+            {
+                d(state);
+                return;
+            }
+            ExceptionDispatchInfo error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(_ =>
+                {
+                    try { d(state); }
+                    catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                }, null);
+                done.Wait();
+            }
+            error?.Throw();
+        }
+
+        /// <summary>
+        /// Blocks until the main thread ends, which it does only with the process.
+        /// </summary>
+        public void Join() => thread.Join();
+
+        void Loop()
+        {
+            SetSynchronizationContext(this);
+            foreach (var (d, state) in queue.GetConsumingEnumerable())
+                d(state);
+        }
     }
 }
 
@@ -39,13 +102,17 @@ namespace Android.App
     public class Activity : Android.Content.Context
     {
         /// <summary>
-        /// What Android does for the launched activity: creates it and calls OnCreate.
+        /// What Android does for the launched activity: creates it and calls OnCreate on the main thread.
         /// </summary>
         public static T Launch<T>() where T : Activity, new()
         {
-            var activity = new T();
-            Application.Context = activity;
-            activity.OnCreate(null);
+            T activity = null;
+            Android.OS.Looper.MainLooper.Send(_ =>
+            {
+                activity = new T();
+                Application.Context = activity;
+                activity.OnCreate(null);
+            }, null);
             return activity;
         }
 

@@ -47,11 +47,11 @@ namespace Xamarin.Forms
 
         class PlatformServices : IPlatformServices
         {
-            public bool IsInvokeRequired => false;
+            public bool IsInvokeRequired => !Android.OS.Looper.MainLooper.IsCurrentThread;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
             public string RuntimePlatform => Device.Android;
 
-            public void BeginInvokeOnMainThread(Action action) => action();
+            public void BeginInvokeOnMainThread(Action action) => Android.OS.Looper.MainLooper.Post(_ => action(), null);
             public Ticker CreateTicker() => null;
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public string GetHash(string input) => GetMD5Hash(input);
@@ -64,10 +64,16 @@ namespace Xamarin.Forms
             public void QuitApplication() => Environment.Exit(0);
             public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest(new Size(100, 44));
 
+            /// <summary>
+            /// Calls back on the main thread after each interval, for as long as the callback returns true.
+            /// </summary>
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
-                Timer timer = null;
-                timer = new Timer(_ => { if (!callback()) timer.Dispose(); }, null, interval, interval);
+                Task.Delay(interval).ContinueWith(_ => Android.OS.Looper.MainLooper.Post(state =>
+                {
+                    if (callback())
+                        StartTimer(interval, callback);
+                }, null));
             }
         }
     }

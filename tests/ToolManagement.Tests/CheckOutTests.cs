@@ -15,11 +15,11 @@ namespace ToolManagement.Tests
         /// </summary>
         static void OpenCheckPage(Phone phone, string toolId)
         {
-            Connectivity.SetNetworkAccess(NetworkAccess.None);
+            Phone.Touch(() => Connectivity.SetNetworkAccess(NetworkAccess.None));
             phone.Tap("Tool list");
             Phone.WaitFor(() => (phone.Screen.BindingContext as ToolListPageController)?.Items != null);
             var list = (ToolListPageController)phone.Screen.BindingContext;
-            list.CheckCommand.Execute(list.Items.Single(i => i.ToolId == toolId));
+            Phone.Touch(() => list.CheckCommand.Execute(list.Items.Single(i => i.ToolId == toolId)));
             Phone.WaitFor(() => phone.Screen is CheckOutPage || phone.Screen is CheckInPage);
         }
 
@@ -77,7 +77,7 @@ namespace ToolManagement.Tests
                 Phone.WaitFor(() => controller.ChargeRental && controller.MonthlyRate == 150);
                 if (flatFee)
                 {
-                    phone.Field<Switch>("Override Rates").IsToggled = true;
+                    Phone.Touch(() => phone.Field<Switch>("Override Rates").IsToggled = true);
                     Phone.WaitFor(() => controller.IsFlatFeeEnabled);
                     phone.Type("Flat Fee", "25");
                     Phone.WaitFor(() => controller.MonthlyRate == 0);
@@ -101,7 +101,7 @@ namespace ToolManagement.Tests
                 Pick(phone, "Associate", 0);
                 var controller = (CheckOutPageController)phone.Screen.BindingContext;
                 Phone.WaitFor(() => controller.ChargeRental && controller.MonthlyRate == 150);
-                phone.Field<Switch>("Charge Rental").IsToggled = false;
+                Phone.Touch(() => phone.Field<Switch>("Charge Rental").IsToggled = false);
                 Phone.WaitFor(() => controller.MonthlyRate == 0);
                 System.Threading.Thread.Sleep(500);
                 phone.Tap("Check out");
@@ -150,7 +150,7 @@ namespace ToolManagement.Tests
                 OpenCheckPage(phone, "100001");
                 phone.Choose("Job");
                 Phone.WaitFor(() => phone.Screen is SelectJobPage && phone.Find<ListView>().ItemsSource != null);
-                phone.Find<Entry>().Text = "bridge";
+                Phone.Touch(() => phone.Find<Entry>().Text = "bridge");
                 var controller = (SelectJobPageController)phone.Screen.BindingContext;
                 Phone.WaitFor(() => controller.List.Count == 1);
                 var shown = controller.List;

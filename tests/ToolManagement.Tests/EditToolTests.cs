@@ -52,7 +52,7 @@ namespace ToolManagement.Tests
                 Assert.Equal((ToolAction.Add, "100005", ToolStatus.CheckedIn), (transaction.Action, transaction.ToolId, transaction.GetStatus()));
                 Assert.Equal((2L, "Power Tools / Drills", 1999L, "Needs a case"), (transaction.CategoryId, transaction.Description, transaction.Value, transaction.Notes));
 
-                App.Instance.MainNavigationPage.PopAsync().Wait();
+                Phone.Touch(() => App.Instance.MainNavigationPage.PopAsync()).Wait();
                 Phone.WaitFor(() => phone.Find<Button>("Synchronize").IsEnabled);
                 Phone.AnswerAlerts(true);
                 phone.Tap("Synchronize");
@@ -83,7 +83,7 @@ namespace ToolManagement.Tests
                 var list = OpenToolList(phone);
                 var row = list.Items.Single(i => i.ToolId == "100001");
                 Assert.True(row.IsEditButtonVisible);
-                list.EditCommand.Execute(row);
+                Phone.Touch(() => list.EditCommand.Execute(row));
                 Phone.WaitFor(() => phone.Screen is EditToolPage && ((EditToolPageController)phone.Screen.BindingContext).CategoryPath == "Power Tools / Drills");
                 phone.Type("Description", "Hammer drill, 18V");
                 phone.Type("Maintenance Interval", "30");

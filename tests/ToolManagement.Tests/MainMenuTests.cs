@@ -20,7 +20,7 @@ namespace ToolManagement.Tests
                 var checkedOut = phone.Find<Button>("Checked Out (1 late)");
                 Assert.Equal(C.Colors.ErrorCollor, checkedOut.BackgroundColor);
                 Assert.Equal(C.Colors.PrimaryCollor, phone.Find<Button>("Maintenance (0 late)").BackgroundColor);
-                checkedOut.SendClicked();
+                Phone.Touch(() => checkedOut.SendClicked());
                 Phone.WaitFor(() => (phone.Screen.BindingContext as ToolListPageController)?.Items != null);
                 Assert.Equal("100003", ((ToolListPageController)phone.Screen.BindingContext).Items.Single().ToolId);
             }

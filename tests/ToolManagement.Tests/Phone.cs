@@ -109,13 +109,26 @@ namespace ToolManagement.Tests
             return elements;
         }
 
-        public void Tap(string text) => Find<Button>(text).SendClicked();
+        /// <summary>
+        /// Does the user's action on the phone's main thread and waits until it has been taken, as a
+        /// touch on a phone is.
+        /// </summary>
+        public static void Touch(Action action) => Android.OS.Looper.MainLooper.Send(_ => action(), null);
 
-        public void Choose(string title) => Find<Views.ValueSelectionView>(title).TapCommand.Execute(null);
+        public static T Touch<T>(Func<T> action)
+        {
+            var result = default(T);
+            Touch(() => { result = action(); });
+            return result;
+        }
 
-        public void Type(string label, string text) => Field<Entry>(label).Text = text;
+        public void Tap(string text) => Touch(() => Find<Button>(text).SendClicked());
 
-        public void TapRow(int index) => Find<ListView>().NotifyRowTapped(index, null);
+        public void Choose(string title) => Touch(() => Find<Views.ValueSelectionView>(title).TapCommand.Execute(null));
+
+        public void Type(string label, string text) => Touch(() => Field<Entry>(label).Text = text);
+
+        public void TapRow(int index) => Touch(() => Find<ListView>().NotifyRowTapped(index, null));
 
         /// <summary>
         /// A transaction made on the phone, as the edit page saves it.

@@ -14,7 +14,7 @@ namespace ToolManagement.Tests
             // The button follows the transactions when the main menu appears again.
             phone.Tap("Tool list");
             Phone.WaitFor(() => phone.Screen is ToolListPage);
-            App.Instance.MainNavigationPage.PopAsync().Wait();
+            Phone.Touch(() => App.Instance.MainNavigationPage.PopAsync()).Wait();
             Phone.WaitFor(() => phone.Find<Xamarin.Forms.Button>("Review transactions").IsEnabled);
             phone.Tap("Review transactions");
             Phone.WaitFor(() => (phone.Screen.BindingContext as ReviewTransactionsPageController)?.Items != null);
@@ -43,7 +43,7 @@ namespace ToolManagement.Tests
                 var review = Review(phone);
                 var before = review.Items;
                 Phone.AnswerAlerts(confirm);
-                review.DeleteCommand.Execute(review.Items[1]);
+                Phone.Touch(() => review.DeleteCommand.Execute(review.Items[1]));
                 Phone.WaitFor(() => review.Items != before || !confirm);
                 Assert.Equal(rows, Rows(review));
             }

@@ -71,7 +71,7 @@ namespace ToolManagement.Tests
         {
             using (var phone = new Phone("field"))
             {
-                Connectivity.SetNetworkAccess(NetworkAccess.None);
+                Phone.Touch(() => Connectivity.SetNetworkAccess(NetworkAccess.None));
                 Assert.False(phone.Find<Button>("Synchronize").IsEnabled);
                 Assert.True(phone.Find<Label>("No internet connection").IsVisible);
             }

@@ -1,9 +1,8 @@
 // Stand-in for the phone's launcher: starts the activity marked MainLauncher, as Android does when
-// the app's icon is tapped, and keeps the process running until it is stopped.
+// the app's icon is tapped, and keeps the process running on its main thread until it is stopped.
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 
 static class PhoneLauncher
 {
@@ -12,6 +11,6 @@ static class PhoneLauncher
         var activityType = Assembly.GetExecutingAssembly().GetTypes()
             .First(t => t.GetCustomAttribute<Android.App.ActivityAttribute>()?.MainLauncher == true);
         typeof(Android.App.Activity).GetMethod(nameof(Android.App.Activity.Launch)).MakeGenericMethod(activityType).Invoke(null, null);
-        Thread.Sleep(Timeout.Infinite);
+        Android.OS.Looper.MainLooper.Join();
     }
 }
